@@ -1,7 +1,6 @@
 using Prime31;
 
 using UnityEngine;
-using UnityEngine.UI;
 
 public class MyAdMobManager : MonoBehaviour {
     public float BannerPosX;

@@ -1,0 +1,4 @@
+public enum AdMobBannerPosKind
+{
+    CENTER
+}
