@@ -59,7 +59,7 @@ public class ParseGameScore : ParseBase
         var query = ParseObject.GetQuery("GameScore");
         if (isAscending) query = query.OrderBy("score"); else query = query.OrderByDescending("score");
         query = query.WhereEqualTo("uid", uid);
-        query = query.WhereEqualTo("leaderboardIndex", leaderboardIndex);
+        query = query.WhereEqualTo("leaderboard", leaderboardIndex);
         Task findTask = query.FindAsync().ContinueWith(t =>
           {
               IEnumerable<ParseObject> results = t.Result;

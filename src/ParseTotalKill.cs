@@ -20,6 +20,7 @@ public class ParseTotalKill : ParseBase
         {
             parseObject = t.Result;
             isDone = true;
+            getTotalKillReturn();
         });
     }
 
