@@ -86,6 +86,11 @@ namespace Parse
             return Rows.TryGetValue(className, out Dictionary<string, ParseObject> table) ? table.Values : Enumerable.Empty<ParseObject>();
         }
 
+        internal static ParseObject Find(string className, string objectId)
+        {
+            return Rows.TryGetValue(className, out Dictionary<string, ParseObject> table) && table.TryGetValue(objectId, out ParseObject row) ? row : null;
+        }
+
         // A copy of a stored row; the pointers under the included keys come with the pointed-to row's fields.
         internal ParseObject Copy(ICollection<string> include)
         {
@@ -95,7 +100,7 @@ namespace Parse
                 object value = field.Value;
                 if (value is ParseObject pointer)
                 {
-                    ParseObject pointed = include.Contains(field.Key) ? Table(pointer.ClassName).FirstOrDefault(o => o.ObjectId == pointer.ObjectId) : null;
+                    ParseObject pointed = include.Contains(field.Key) ? Find(pointer.ClassName, pointer.ObjectId) : null;
                     value = (pointed ?? pointer).Copy(Array.Empty<string>());
                 }
                 copy.fields[field.Key] = value;
@@ -170,7 +175,7 @@ namespace Parse
         {
             lock (ParseObject.Rows)
             {
-                ParseObject row = ParseObject.Table(className).FirstOrDefault(o => o.ObjectId == objectId);
+                ParseObject row = ParseObject.Find(className, objectId);
                 if (row == null)
                 {
                     return Task.FromException<T>(new KeyNotFoundException("No " + className + " object " + objectId + "."));
