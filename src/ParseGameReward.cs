@@ -45,6 +45,7 @@ public class ParseGameReward : ParseBase
               isDone = true;
           });
         while (!findTask.IsCompleted) { yield return new WaitForSeconds(0.1f); }
+        if (findTask.IsFaulted && Debug.isDebugBuild) { Debug.LogError("query Failed: " + findTask.Exception.GetBaseException().Message); }
         if (Debug.isDebugBuild) { Debug.LogWarning("query Done"); }
     }
 

@@ -76,6 +76,7 @@ public class ParseGameScore : ParseBase
             yield return new WaitForSeconds(0.1f);
             timePass += 0.1f;
         }
+        if (findTask.IsFaulted && Debug.isDebugBuild) { Debug.LogError("query Failed: " + findTask.Exception.GetBaseException().Message); }
     }
 
     public ParseObject getQueryResult()

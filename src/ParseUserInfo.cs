@@ -65,7 +65,7 @@ public class ParseUserInfo : ParseBase
         bool isDone = false;
         var query = ParseObject.GetQuery("UserInfo")
           .WhereEqualTo("uid", uid);
-        query.FindAsync().ContinueWith(t =>
+        Task findTask = query.FindAsync().ContinueWith(t =>
         {
             IEnumerable<ParseObject> results = t.Result;
             foreach (ParseObject o in results)
@@ -81,6 +81,7 @@ public class ParseUserInfo : ParseBase
             yield return new WaitForSeconds(0.1f);
             timePass += 0.1f;
         }
+        if (findTask.IsFaulted && Debug.isDebugBuild) { Debug.LogError("query Failed: " + findTask.Exception.GetBaseException().Message); }
     }
 
     public ParseObject getQueryResult()

@@ -22,6 +22,7 @@ public class ParseWeeklyMVP : ParseBase
     {
         if (Debug.isDebugBuild) { Debug.LogWarning("WeeklyMVP Start"); }
         bool isDone = false;
+        ht.Clear();
         var query = ParseObject.GetQuery("WeeklyMVP")
           .WhereEqualTo("year", year)
           .OrderByDescending("week")
@@ -46,6 +47,7 @@ public class ParseWeeklyMVP : ParseBase
             isDone = true;
         });
         while (!saveTask.IsCompleted) { yield return new WaitForSeconds(0.1f); }
+        if (saveTask.IsFaulted && Debug.isDebugBuild) { Debug.LogError("WeeklyMVP Failed: " + saveTask.Exception.GetBaseException().Message); }
     }
 
     public ParseObject getQueryResult()

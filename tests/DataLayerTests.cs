@@ -90,6 +90,10 @@ public class DataLayerTests
         ParseMVPUserInfo first = week2[0], second = week2[1];
         Assert.Equal((2014, 2, 10, 100, null, null, 1), (first.year, first.week, first.mvpScore, first.totalScore, first.name, first.avatarUrl, first.platform));
         Assert.Equal(("Cat", "http://avatar/4", 0), (second.name, second.avatarUrl, second.platform));
+
+        // Another year's query leaves none of 2014's weeks on the board.
+        scene.StartCoroutine(ParseWeeklyMVP.getInstance().query(2015));
+        Assert.Empty(ParseWeeklyMVP.getHashTable());
     }
 
     [Fact]
