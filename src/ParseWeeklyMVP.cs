@@ -30,7 +30,7 @@ public class ParseWeeklyMVP : ParseBase
           .ThenBy("rank")
           .Limit(1000);
         query = query.Include("parent");//include Parent data from UserInfo
-        Task saveTask = query.FindAsync().ContinueWith(t =>
+        Task findTask = query.FindAsync().ContinueWith(t =>
         {
             IEnumerable<ParseObject> results = t.Result;
             foreach (ParseObject o in results)
@@ -46,8 +46,8 @@ public class ParseWeeklyMVP : ParseBase
             }
             isDone = true;
         });
-        while (!saveTask.IsCompleted) { yield return new WaitForSeconds(0.1f); }
-        if (saveTask.IsFaulted && Debug.isDebugBuild) { Debug.LogError("WeeklyMVP Failed: " + saveTask.Exception.GetBaseException().Message); }
+        while (!findTask.IsCompleted) { yield return new WaitForSeconds(0.1f); }
+        if (findTask.IsFaulted && Debug.isDebugBuild) { Debug.LogError("WeeklyMVP Failed: " + findTask.Exception.GetBaseException().Message); }
     }
 
     public ParseObject getQueryResult()
