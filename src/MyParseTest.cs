@@ -107,7 +107,7 @@ public class MyParseTest : MonoBehaviour
         obj["myData"] = myData;
         obj["myList"] = myList;
         obj["myDictionary"] = myDictionary;
-        Task saveTask = obj.SaveAsync();
+        obj.SaveAsync();
     }
 
     void queryBigObject()

@@ -18,13 +18,13 @@ public class ParseGameReward : ParseBase
     //Create
     public void create(string serialNO, string info, int type, int value)
     {
-        var scoreInfo = new ParseObject("GameReward");
-        scoreInfo["serialNO"] = serialNO;
-        scoreInfo["info"] = info;
-        scoreInfo["type"] = type;
-        scoreInfo["value"] = value;
-        scoreInfo["received"] = false;
-        Task saveTask = scoreInfo.SaveAsync();
+        var reward = new ParseObject("GameReward");
+        reward["serialNO"] = serialNO;
+        reward["info"] = info;
+        reward["type"] = type;
+        reward["value"] = value;
+        reward["received"] = false;
+        reward.SaveAsync();
     }
 
     //Query

@@ -43,7 +43,7 @@ public class ParseGameScore : ParseBase
             scoreInfo["gun"] = weapon[0];
             scoreInfo["knife"] = weapon[1];
             scoreInfo["armor"] = weapon[2];
-            Task saveTask = scoreInfo.SaveAsync().ContinueWith(t3 =>
+            scoreInfo.SaveAsync().ContinueWith(t3 =>
             {
                 objID = scoreInfo.ObjectId;
                 isDone = true;
